@@ -1,0 +1,18 @@
+using Zendeto.Metric;
+
+namespace Zendeto.System{
+	/// <summary>
+	/// Placeholder with no members; nothing creates it.
+	/// </summary>
+	public class AndroidSystem{
+
+		#region Metrics
+		#endregion
+
+
+		#region Getters
+		#endregion
+		public AndroidSystem(){
+		}
+	}
+}
