@@ -3,7 +3,6 @@ using System;
 
 using Zendeto.Log;
 using Zendeto.Metric;
-using Zendeto.Metric.ImageProcessor;
 
 namespace Zendeto.Engine.Unity {
     /// <summary>
@@ -36,6 +35,28 @@ namespace Zendeto.Engine.Unity {
             // receives Start and Update calls.
             unityGateway = new GameObject();
             unityGateway.AddComponent<UnityGateway>();
+        }
+
+        public void CreateMetrics() {
+            frameRate = new RealAverageMetric("frameRate");
+            unityGateway.GetComponent<UnityGateway>().FrameRateUpdated += frameRate.Update;
+            MetricPool.Instance.AddMetric(frameRate);
+            graphicsDeviceVendor = new ImmutableMetric("graphicsDeviceVendor", SystemInfo.graphicsDeviceVendor);
+            MetricPool.Instance.AddMetric(graphicsDeviceVendor);
+            graphicsDeviceName = new ImmutableMetric("graphicsDeviceName", SystemInfo.graphicsDeviceName);
+            MetricPool.Instance.AddMetric(graphicsDeviceName);
+            graphicsMemorySize = new ImmutableMetric("graphicsMemorySize", SystemInfo.graphicsMemorySize.ToString());
+            MetricPool.Instance.AddMetric(graphicsMemorySize);
+            processorCount = new ImmutableMetric("processorCount", SystemInfo.processorCount.ToString());
+            MetricPool.Instance.AddMetric(processorCount);
+            processorType = new ImmutableMetric("processorType", SystemInfo.processorType);
+            MetricPool.Instance.AddMetric(processorType);
+            systemMemorySize = new ImmutableMetric("systemMemorySize", SystemInfo.systemMemorySize.ToString());
+            MetricPool.Instance.AddMetric(systemMemorySize);
+            operatingSystem = new ImmutableMetric("operatingSystem", SystemInfo.operatingSystem);
+            MetricPool.Instance.AddMetric(operatingSystem);
+            qualityLevel = new ImmutableMetric("qualityLevel", QualitySettings.GetQualityLevel().ToString());
+            MetricPool.Instance.AddMetric(qualityLevel);
         }
 
         public LoggerPlugin LoggerPlugin {

@@ -203,7 +203,7 @@ namespace Hierarchy
             myRank = Mathf.RoundToInt(mySize * parentGroup.aggression);
         }
 
-        IEnumerator WaitAndReturnToNormal(float t)
+        protected IEnumerator WaitAndReturnToNormal(float t)
         {
             yield return new WaitForSeconds(t);
             ramp = 0.0f;

@@ -11,6 +11,7 @@ namespace Managers
         //DATA
         private Globals.ReleaseSetting release;
         private int dataVersion;
+        [SerializeField]
         private bool debugEnabled;
         private PreferenceData data;
 

@@ -8,7 +8,7 @@ namespace Zendeto.Log
     /// </summary>
     public class Logger
     {
-        public enum Type { Log, Warning, Error, Debug }
+        public enum Type { SYSTEM, WARNING, ERROR, DEBUG, INFO, RELEASE }
 
         private static volatile Logger instance;
 

@@ -34,7 +34,7 @@ namespace Zendeto.Engine{
 		/// Not stable: each call yields a new random string of length 20.
 		/// </summary>
 		public string GetSystemID(){
-			return Controller.Instance.Toolbox.RandomString(20);
+			return new Toolbox().RandomString(20);
 		}
 
     }
