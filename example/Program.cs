@@ -114,6 +114,7 @@ static class Program
                 fish.AddComponent<Fish>();
                 GameObject body = new GameObject("Body");
                 body.transform.parent = fish.transform;
+                body.transform.localPosition = Vector3.zero;
                 body.AddComponent<SphereCollider>().radius = i < 4 ? 1.2f : 2.6f;
             }
             GameObject rock = new GameObject("Rock");

@@ -9,7 +9,7 @@ namespace Hierarchy
     public class Fish : Member
     {
         public float speed;
-        public float turnRate = 3.0f;                           //Share of the way to the chosen direction turned per second
+        public float turnRate = 3.0f;                           //Share of the way to the target's direction turned per second
         public float alertTime = 2.0f;                          //Seconds of flight before returning to normal
 
         private bool Fleeing { get { return currentState == MemberState.Alert || currentState == MemberState.GroupAlert; } }
@@ -48,7 +48,9 @@ namespace Hierarchy
                     parentGroup.ReportMemberAlert(threat);
                 }
 
+                //Darts away at once
                 choiceDirection = FlightDirection(threat);
+                transform.forward = choiceDirection;
                 SetSpeed(state);
             }
             //A fleeing fish keeps its flight until WaitAndReturnToNormal ends it
