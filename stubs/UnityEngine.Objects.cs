@@ -194,7 +194,6 @@ namespace UnityEngine
 
     public struct Bounds
     {
-        public Vector3 center;
         public Vector3 size;
     }
 
@@ -209,7 +208,7 @@ namespace UnityEngine
 
         public override Bounds bounds
         {
-            get { return new Bounds { center = transform.position, size = new Vector3(2 * radius, 2 * radius, 2 * radius) }; }
+            get { return new Bounds { size = new Vector3(2 * radius, 2 * radius, 2 * radius) }; }
         }
     }
 }
