@@ -91,6 +91,16 @@ static class Scene
         return fish.AddComponent<T>();
     }
 
+    /// <summary>A sphere tagged as an obstacle.</summary>
+    public static GameObject Rock(Vector3 position, float radius)
+    {
+        GameObject rock = new GameObject("Rock");
+        rock.tag = "Obstacle";
+        rock.transform.position = position;
+        rock.AddComponent<SphereCollider>().radius = radius;
+        return rock;
+    }
+
     public static void Run(float seconds, float step = 1f / 60)
     {
         for (float t = 0; t < seconds; t += step) Player.Step(step);

@@ -8,6 +8,12 @@ using Range = Hierarchy.Range;
 
 public class SchoolTests
 {
+    /// <summary>The largest absolute coordinate: how far out of a box centred on zero the point lies.</summary>
+    private static float Largest(Vector3 v)
+    {
+        return Math.Max(Math.Abs(v.x), Math.Max(Math.Abs(v.y), Math.Abs(v.z)));
+    }
+
     private static void Near(Vector3 expected, Vector3 actual)
     {
         Assert.True((expected - actual).magnitude < 1e-3f, expected + " != " + actual);
@@ -25,7 +31,7 @@ public class SchoolTests
         for (int i = 0; i < 20; i++)
         {
             Vector3 inside = offset();
-            Assert.True(Math.Max(Math.Abs(inside.x), Math.Max(Math.Abs(inside.y), Math.Abs(inside.z))) <= 12.5f);
+            Assert.True(Largest(inside) <= 12.5f);
         }
         range.randomMode = RandomMode.Shell;
         var faces = new (BoxShellMode mode, Func<Vector3, float> axis, float[] sides)[]
@@ -43,7 +49,7 @@ public class SchoolTests
         for (int i = 0; i < 20; i++)
         {
             Vector3 shell = offset();
-            Assert.Equal(12.5f, Math.Max(Math.Abs(shell.x), Math.Max(Math.Abs(shell.y), Math.Abs(shell.z))), 3);
+            Assert.Equal(12.5f, Largest(shell), 3);
         }
         range.rangeShape = RangeShape.Sphere;
         Assert.Equal(35f, offset().magnitude, 3);
@@ -78,7 +84,7 @@ public class SchoolTests
 
         Assert.Equal(7f, group.targetObject.GetComponent<SphereCollider>().radius);
         Vector3 target = group.targetObject.transform.position;
-        Assert.True(Math.Max(Math.Abs(target.x), Math.Max(Math.Abs(target.y), Math.Abs(target.z))) <= 12.5f);
+        Assert.True(Largest(target) <= 12.5f);
         Assert.All(members, m => Assert.Same(group.targetObject.transform, m.target));
         Assert.Equal(new[] { true, false, false }, members.Select(m => m.leader));
         Near(Vector3.zero, members[0].targetOffset);
@@ -103,10 +109,7 @@ public class SchoolTests
         Fish bigger = Scene.AddFish<Fish>(group, new Vector3(0, 100, 0), 2.6f);
         Fish smaller = Scene.AddFish<Fish>(group, new Vector3(0, 200, 0), 0.6f);
         Fish equal = Scene.AddFish<Fish>(group, new Vector3(0, 300, 0), 1.2f);
-        GameObject rock = new GameObject("Rock");
-        rock.tag = "Obstacle";
-        rock.transform.position = new Vector3(0, 400, 0);
-        rock.AddComponent<SphereCollider>().radius = 1;
+        GameObject rock = Scene.Rock(new Vector3(0, 400, 0), 1);
         Player.Step(0.0001f);
         group.targetObject.transform.position = new Vector3(0, 500, 0);
 
@@ -133,7 +136,7 @@ public class SchoolTests
         Assert.Equal(MemberState.Normal, member.TestCollision(out threat));
         Assert.NotEqual(8f, group.targetObject.transform.position.z);
         Near(Vector3.zero, member.targetOffset);
-        Assert.All(new Member[] { bigger, smaller, equal }, m => Assert.True(m.targetOffset.magnitude > 0 && Math.Max(Math.Abs(m.targetOffset.x), Math.Max(Math.Abs(m.targetOffset.y), Math.Abs(m.targetOffset.z))) <= 15f));
+        Assert.All(new Member[] { bigger, smaller, equal }, m => Assert.True(m.targetOffset.magnitude > 0 && Largest(m.targetOffset) <= 15f));
 
         member.currentState = MemberState.GroupAlert;
         member.choiceDirection = new Vector3(1, 0, 0);
@@ -165,10 +168,7 @@ public class SchoolTests
         Player.Start();
         Group group = Scene.School();
         Fish fish = Scene.AddFish<Fish>(group, Vector3.zero, 1.2f);
-        GameObject rock = new GameObject("Rock");
-        rock.tag = "Obstacle";
-        rock.transform.position = new Vector3(0, 0, 6);
-        rock.AddComponent<SphereCollider>().radius = 3;
+        Scene.Rock(new Vector3(0, 0, 6), 3);
         Player.Step(0.0001f);
         group.targetObject.transform.position = new Vector3(0, 0, 100);
 

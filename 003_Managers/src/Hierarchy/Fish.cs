@@ -12,11 +12,16 @@ namespace Hierarchy
         public float turnRate = 3.0f;                           //Share of the way to the target's direction turned per second
         public float alertTime = 2.0f;                          //Seconds of flight before returning to normal
 
-        private bool Fleeing { get { return currentState == MemberState.Alert || currentState == MemberState.GroupAlert; } }
+        private bool Fleeing { get { return IsAlert(currentState); } }
+
+        private static bool IsAlert(MemberState state)
+        {
+            return state == MemberState.Alert || state == MemberState.GroupAlert;
+        }
 
         public override void SetSpeed(MemberState state = MemberState.Normal)
         {
-            bool alert = (state == MemberState.Alert || state == MemberState.GroupAlert);
+            bool alert = IsAlert(state);
 
             //Only a new alert starts the way back to normal
             if (alert == true && Fleeing == false)
@@ -41,7 +46,7 @@ namespace Hierarchy
             Vector3 threat;
             MemberState state = TestCollision(out threat);
 
-            if (state == MemberState.Alert || state == MemberState.GroupAlert)
+            if (IsAlert(state) == true)
             {
                 if (parentGroup.useAlerts == true)
                 {
