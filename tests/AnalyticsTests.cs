@@ -41,10 +41,11 @@ public class ControllerTests
     public void StartCreatesTheMetricsConnectsAndPingsOneIntervalLater()
     {
         Built().Start("app-1", "secret-1");
-        Assert.Contains(MetricPool.Instance.GetListOfStaticMetrics(), m => m.Key == "processorCount" && m.Value == Environment.ProcessorCount.ToString());
         Scene.Run(1.5f);
 
         Assert.StartsWith("ZendetoVR : connected as app app-1", WaitFor("ZendetoVR : connected", 5));
+        // Read the pool only once connected: until then the poll thread may still be adding the headset's metrics.
+        Assert.Contains(MetricPool.Instance.GetListOfStaticMetrics(), m => m.Key == "processorCount" && m.Value == Environment.ProcessorCount.ToString());
         Assert.Null(WaitFor("ZendetoVR : ping 1 of app app-1", 15));
         string ping = WaitFor("ZendetoVR : ping 1 of app app-1", 10);
         foreach (string metric in new[] { "device_id=SN-TEST", "deviceModel=Oculus DK2", "latency=0", "frameRate=60", "pingsSent=0", "qualityLevel=0" })
