@@ -178,13 +178,18 @@ public class SchoolTests
     }
 
     [Fact]
-    public void FishFleesABiggerFishThenEasesBackToNormalSpeed()
+    public void FishFleesABiggerOrEqualFishThenEasesBackToNormalSpeed()
     {
         Player.Start();
         Group group = Scene.School();
         Fish bigger = Scene.AddFish<Fish>(group, new Vector3(0, 0, 4), 2.6f);
         Fish fish = Scene.AddFish<Fish>(group, Vector3.zero, 1.2f);
+        Fish a = Scene.AddFish<Fish>(group, new Vector3(50, 0, -20), 1.2f);
+        Fish b = Scene.AddFish<Fish>(group, new Vector3(50, 0, -23), 1.2f);
+        a.transform.forward = new Vector3(0, 0, -1);
         Player.Step(0.0001f);
+        Near(new Vector3(0, 0, 1), a.transform.forward);
+        Near(new Vector3(0, 0, -1), b.transform.forward);
         group.targetObject.transform.position = new Vector3(0, 100, 0);
         Player.Step(1f / 60);
         Assert.Equal((MemberState.GroupAlert, 20f), (fish.currentState, fish.speed));

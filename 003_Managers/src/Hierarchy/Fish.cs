@@ -48,6 +48,12 @@ namespace Hierarchy
 
             if (IsAlert(state) == true)
             {
+                //An Alert gives no position: the threat is what lies ahead, within mySize
+                if (state == MemberState.Alert)
+                {
+                    threat = transform.position + transform.forward * mySize;
+                }
+
                 if (parentGroup.useAlerts == true)
                 {
                     parentGroup.ReportMemberAlert(threat);
