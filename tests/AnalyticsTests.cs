@@ -213,5 +213,7 @@ public class LibraryTests
         Assert.Equal(200, text.Length);
         Assert.All(text, c => Assert.Contains(c, "ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789"));
         Assert.Equal("", new Toolbox().RandomString(0));
+        Toolbox toolbox = new Toolbox();
+        Assert.NotEqual(toolbox.RandomString(20), toolbox.RandomString(20));
     }
 }

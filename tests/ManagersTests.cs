@@ -49,8 +49,9 @@ public class ManagersTests
 
         Assert.Equal(new[] { "Language=1", "MenuFx=0.6", "MenuMusic=0.3", "Version=1" }, StartWith("Version=1\nLanguage=1\nMenuMusic=0.3"));
 
-        // The upgrade stores what the managers hold before the preferences reach them.
-        Assert.Equal(new[] { "Language=0", "MenuFx=0.5", "MenuMusic=0.2", "Version=1" }, StartWith("Version=7\nLanguage=1\nMenuMusic=0.3\nMenuFx=0.2"));
+        // The upgrade keeps the stored values under the new version number.
+        Assert.Equal(new[] { "Language=1", "MenuFx=0.2", "MenuMusic=0.3", "Version=1" }, StartWith("Version=7\nLanguage=1\nMenuMusic=0.3\nMenuFx=0.2"));
+        Assert.Equal(Globals.Vernacular.BahasaMalaysia, Manager.Language.CurrentLanguage);
         Assert.True(UnityLog.Has("<color=green><b>DEBUG:</b></color> Preferences mismatch 1:7 Upgrading..."));
     }
 

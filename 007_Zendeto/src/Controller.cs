@@ -122,12 +122,16 @@ namespace Zendeto{
 		}
 
 		private void checkIfHMDConnected(object parameter){
-			// Runs on a pool thread; with a long-running check two callbacks can overlap, and each
-			// could start analytics.
-			if (deviceFactory.Hmd.IsPresent) {
-				StartAnalytics(appID, appSecret);
-				// Period -1 stops further polling once analytics has started.
-				checkIfHMDConnectedTimer.Change(-1, -1);
+			// Runs on a pool thread, and with a long-running check two callbacks can overlap; under
+			// the lock, only the first to find no mainTimer starts analytics.
+			lock (syncRoot) {
+				if (deviceFactory.Hmd.IsPresent) {
+					if (mainTimer == null) {
+						StartAnalytics(appID, appSecret);
+					}
+					// Period -1 stops further polling once analytics has started.
+					checkIfHMDConnectedTimer.Change(-1, -1);
+				}
 			}
 
 		}

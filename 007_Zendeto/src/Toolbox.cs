@@ -12,16 +12,16 @@ namespace Zendeto{
 	public class Toolbox {
 
 		private int randomSeed;
+		private global::System.Random random;
 
 		public Toolbox(){
 			randomSeed = (int) DateTime.Now.ToBinary ();
+			random = new global::System.Random(randomSeed);
 		}
 
 		public string RandomString(int length) {
 			const string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
-			// A new Random with the same seed every call, so equal lengths give the same string on
-			// each call for this Toolbox's lifetime.
-			var random = new global::System.Random(randomSeed);
+			// One generator for this Toolbox's lifetime, so each call goes on with its sequence.
 			// Picks length characters, each from the 36 uppercase letters and digits; length 0
 			// gives an empty string.
 			return new string(Enumerable.Repeat(chars, length)

@@ -72,11 +72,11 @@ namespace Managers
 
             XmlNodeList languages = xmldoc.GetElementsByTagName("languages");
 
-            // GetElementsByTagName never returns null, so this else branch does not run; an absent
-            // element makes languages[0] null instead.
-            if (languages != null)
+            // GetElementsByTagName never returns null, so the test is on the languages element and
+            // its child for this language; when either is absent, no word is loaded.
+            _words = new Dictionary<string, string>();
+            if (languages[0] != null && languages[0][language] != null)
             {
-                _words = new Dictionary<string, string>();
                 XmlNodeList lang = languages[0].ChildNodes;
 
                 for (int i = 0; i < lang.Count; i++)

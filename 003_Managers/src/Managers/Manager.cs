@@ -37,9 +37,15 @@ namespace Managers
 
             if (_preferenceManager == false || _sceneManager == false || _audioManager == false || _languageManager == false)
 			{
-				// Goes through the debug manager, which itself may be missing, and it reads
-				// Preference, so this line can throw.
-				Manager.Debug.Display("Couldn't find one of the Managers...", Globals.MessageType.Error);
+				// The debug manager reads Preference, so without either the message goes to the console.
+				if (_debugManager == false || _preferenceManager == false)
+				{
+					UnityEngine.Debug.Log("Couldn't find one of the Managers...");
+				}
+				else
+				{
+					Manager.Debug.Display("Couldn't find one of the Managers...", Globals.MessageType.Error);
+				}
 			}
 
 			// Keeps the managers across scene loads; a second copy in a later scene would

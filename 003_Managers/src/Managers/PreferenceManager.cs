@@ -171,9 +171,9 @@ namespace Managers
         {
             Manager.Debug.Display("Preferences mismatch " + data.Version + ":" + dataVersion + " Upgrading...");
 
-            // Saves live manager values under the new version number, then reads them back.
-            SaveAllPrefs();
+            // Reads the stored values, then saves them under the new version number.
             LoadPrefs();
+            SaveDefaultPrefs();
         }
     }
 }
