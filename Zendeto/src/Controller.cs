@@ -113,11 +113,10 @@ namespace Zendeto{
                 // Credentials are stored before the timer starts because the poll callback reads
                 // them from the fields.
                 engineFactory.Engine.CreateMetrics();
-                global::System.Threading.TimerCallback checkIfHMDConnectedTimerDelegate  = new global::System.Threading.TimerCallback(checkIfHMDConnected);
 
 				// Due time 0 makes the first presence check run at once on a thread-pool thread,
 				// then every 2 s.
-				checkIfHMDConnectedTimer = new global::System.Threading.Timer(checkIfHMDConnectedTimerDelegate, this, 0, checkIfHMDConnectedInterval);
+				checkIfHMDConnectedTimer = new global::System.Threading.Timer(checkIfHMDConnected, this, 0, checkIfHMDConnectedInterval);
             }
 		}
 
@@ -145,9 +144,8 @@ namespace Zendeto{
 
 			SendAllMetrics();
 			nativeWrapper.Connect (appID, appSecret);
-			global::System.Threading.TimerCallback mainTimerDelegate = new global::System.Threading.TimerCallback(pingLoop);
 			// First ping comes one full interval after connecting, not immediately.
-			mainTimer = new global::System.Threading.Timer(mainTimerDelegate, this, mainLoopInterval, mainLoopInterval);    
+			mainTimer = new global::System.Threading.Timer(pingLoop, this, mainLoopInterval, mainLoopInterval);    
 		}
 
 		/// <summary>

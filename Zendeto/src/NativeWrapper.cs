@@ -10,41 +10,41 @@ namespace Zendeto
 		/// <summary>
 		/// Resolved by the runtime's native library search, without file extension or path.
 		/// </summary>
-		private const string dllLocation = "Zendeto_VR_Plugin";
+		private const string dllName = "Zendeto_VR_Plugin";
 		// -- Import dll Methods for Unity calls
 
-		[DllImport(dllLocation)]
+		[DllImport(dllName)]
 		private static extern void zendetoSetDebugFunction(IntPtr fp);
 
-		[DllImport(dllLocation)]
+		[DllImport(dllName)]
 		private static extern int zendetoTest();
 
-		[DllImport (dllLocation, CharSet = CharSet.Ansi)]
+		[DllImport (dllName, CharSet = CharSet.Ansi)]
 		private static extern int zendetoConnect (string app_id,string app_secret);
 
-		[DllImport(dllLocation,CharSet = CharSet.Ansi)]
+		[DllImport(dllName,CharSet = CharSet.Ansi)]
 		private static extern int zendetoPing();
 
-		[DllImport(dllLocation,CharSet = CharSet.Ansi)]
+		[DllImport(dllName,CharSet = CharSet.Ansi)]
 		private static extern int zendetoGetLastError(StringBuilder description);
 
-		[DllImport(dllLocation,CharSet = CharSet.Ansi)]
+		[DllImport(dllName,CharSet = CharSet.Ansi)]
 		private static extern int zendetoSetMetric(string metricKey,string metricValue);
 
-		[DllImport(dllLocation,CharSet = CharSet.Ansi)]
+		[DllImport(dllName,CharSet = CharSet.Ansi)]
 		private static extern int zendetoGetMetric(string metricKey,StringBuilder metricValue);
 
-		[DllImport(dllLocation,CharSet = CharSet.Ansi)]
+		[DllImport(dllName,CharSet = CharSet.Ansi)]
 		private static extern int zendetoSetInternalMetrics();
 
 		/// <summary>
 		/// Cdecl must match the native side's calling convention for the debug callback.
 		/// </summary>
 		[UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-		public delegate void MyDelegate(string str);
+		public delegate void DebugFunction(string str);
 
 		// keeps the callback alive while the native side holds its pointer
-		private static MyDelegate debugCallback;
+		private static DebugFunction debugCallback;
 
 		/// <summary>
 		/// Every native message is logged as a warning whatever its severity.
@@ -54,10 +54,8 @@ namespace Zendeto
 		}
 		
 		public NativeWrapper(){
-			MyDelegate callback_delegate = new MyDelegate(LogFromNativePlugin);
-			debugCallback = callback_delegate;
-			IntPtr intptr_delegate = Marshal.GetFunctionPointerForDelegate(callback_delegate);
-			zendetoSetDebugFunction (intptr_delegate);
+			debugCallback = new DebugFunction(LogFromNativePlugin);
+			zendetoSetDebugFunction (Marshal.GetFunctionPointerForDelegate(debugCallback));
 		}
 
 		/// <summary>

@@ -26,15 +26,12 @@ namespace Zendeto.Device {
 		/// whether they were registered before.
 		/// </summary>
 		public void CreateMetrics() {
-			string deviceIDName = "device_id";
-			string deviceModelName = "deviceModel";
-			string latencyName = "latency";
 			// The identifier is stored exactly as passed to the constructor, null included.
-			deviceID = new Metric.ImmutableMetric(deviceIDName, smartphoneID);
+			deviceID = new Metric.ImmutableMetric("device_id", smartphoneID);
 			Metric.MetricPool.Instance.AddMetric(deviceID);
-			deviceModel = new Metric.ImmutableMetric(deviceModelName, "Google Cardboard");
+			deviceModel = new Metric.ImmutableMetric("deviceModel", "Google Cardboard");
 			Metric.MetricPool.Instance.AddMetric(deviceModel);
-			latency = new Metric.RealAverageMetric(latencyName);
+			latency = new Metric.RealAverageMetric("latency");
 			Metric.MetricPool.Instance.AddMetric(latency);
 		}
 

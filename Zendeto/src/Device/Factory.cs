@@ -26,15 +26,15 @@ namespace Zendeto.Device
 			try{
 				hmd = new OculusHMD();
 				Log.Logger.Instance.Log(Log.Logger.Type.DEBUG, "Oculus SDK detected");
-			}catch(Exception e){;
+			}catch(Exception){
 				try{
 					hmd = new GearVRHMD(engine.GetSystemID());
 					Log.Logger.Instance.Log(Log.Logger.Type.DEBUG, "GearVR SDK detected");
-				}catch(Exception f){
+				}catch(Exception){
 					try{
 						hmd = new CardboardHMD(engine.GetSystemID());
 						Log.Logger.Instance.Log(Log.Logger.Type.DEBUG, "Cardboard SDK detected");
-					}catch(Exception g){
+					}catch(Exception){
 						Log.Logger.Instance.Log(Log.Logger.Type.WARNING, "No VR HMD SDK detected, please import one in your project");
 						hmd = new DummyHMD();
 					}

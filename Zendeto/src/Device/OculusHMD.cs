@@ -1,4 +1,3 @@
-using System;
 using Ovr;
 
 namespace Zendeto.Device
@@ -47,7 +46,7 @@ namespace Zendeto.Device
 			latency = new Metric.RealAverageMetric("latency");
 			// Seeds the average with a zero sample, so the metric is registered with a value
 			// instead of empty.
-			latency.Update(this, new Metric.RealValueContainer(Convert.ToInt32(0)));
+			latency.Update(this, new Metric.RealValueContainer(0));
 			Metric.MetricPool.Instance.AddMetric (latency);
 		}
 

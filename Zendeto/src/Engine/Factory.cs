@@ -23,7 +23,7 @@ namespace Zendeto.Engine{
 		private void DetectEngine(){
 			try{
 				engine = new Unity.UnityEngine();
-			}catch(Exception e){
+			}catch(Exception){
 				Log.Logger.Instance.Log(Log.Logger.Type.WARNING, "No Game Engine detected");
 				engine = new DummyEngine();
 			}
