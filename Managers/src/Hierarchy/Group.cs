@@ -34,7 +34,6 @@ namespace Hierarchy
             // already placed target.
             MoveTarget();
 
-            _members = new List<Member>();
             _members = gameObject.GetComponentsInChildren<Member>().ToList();
 
             foreach (Member m in _members)

@@ -219,7 +219,7 @@ namespace Managers
         /// </summary>
         private bool IsCloseEnough(float a, float b, float range)
         {
-            return (a >= b - range && a <= b + range) ? true : false;
+            return a >= b - range && a <= b + range;
         }
     }
 }
